@@ -116,11 +116,11 @@ public static class Scene
 		move.GameOverObject = Make("GameOverMenu", prefabs, 0, 0, 2.5f, 2.2f);
 		Button("ReloadButton", move.GameOverObject, 0, 0, null, null);
 		Button("ScoresButton", move.GameOverObject, 0, -0.8f, null, null);
-		wall.prefabEntry = Make("LeaderboardEntry", prefabs, 0, 0);
+		wall.prefabEntry = Make("LeaderboardEntry", prefabs, 0, 0, 6, 0.4f);
 		Make("Image_ProfilePicture", wall.prefabEntry, -3, 0).AddComponent<Image>();
-		Text("Rank", wall.prefabEntry, -2, 0);
-		Text("Name", wall.prefabEntry, -0.5f, 0);
-		Text("Score", wall.prefabEntry, 1.5f, 0);
+		Text("TextRank", wall.prefabEntry, -2, 0);
+		Text("TextName", wall.prefabEntry, -0.5f, 0);
+		Text("TextScore", wall.prefabEntry, 1.5f, 0);
 	}
 
 	static GameObject Make(string name, GameObject parent, float x, float y, float width = 0, float height = 0)

@@ -41,6 +41,41 @@ public static class Play
 		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
 	}
 
+	// A run started by a tap (with no saved best, through the help's Play button), with the
+	// spawner held back.
+	public static void Started(int best = 1, string account = null, string scores = null)
+	{
+		Start(account, scores);
+		if (best > 0)
+		{
+			Directory.CreateDirectory(DataPath);
+			File.WriteAllLines(Path.Combine(DataPath, "score.txt"), new[] { best.ToString(), "0", "False" });
+		}
+		Do("tap 512 288");
+		if (best == 0)
+			Do("tap PlayButton");
+		Set(Craft, "timeToNextObstacle", 1e9);
+	}
+
+	// Has the spawner place the obstacle of that index next, in that lane.
+	public static GameObject Spawn(int index, bool upLane)
+	{
+		return Next("obstacleIndex", index, "lastIndex", 0, "countDoubles", 1, "numRepeats", 0, "UpDown", upLane);
+	}
+
+	// Sets the spawner's state (name, value, ...), lets it place one obstacle and answers it.
+	public static GameObject Next(params object[] state)
+	{
+		MoveHoverCraft craft = Craft;
+		for (int i = 0; i < state.Length; i += 2)
+			Set(craft, (string)state[i], state[i + 1]);
+		Set(craft, "timeToNextObstacle", 0.0);
+		Do("wait 1");
+		Set(craft, "timeToNextObstacle", 1e9);
+		Transform obstacles = craft.ObstaclesContainer.transform;
+		return obstacles.GetChild(obstacles.childCount - 1).gameObject;
+	}
+
 	// Runs the commands; answers the screen after them.
 	public static string Do(params string[] commands)
 	{
@@ -56,8 +91,13 @@ public static class Play
 
 	public static MoveHoverCraft Craft { get { return Find<MoveHoverCraft>("HoverCraft"); } }
 
-	public static T Field<T>(object target, string name)
+	public static T Get<T>(object target, string name)
 	{
 		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+	}
+
+	public static void Set(object target, string name, object value)
+	{
+		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }
