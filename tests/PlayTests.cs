@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -164,5 +165,126 @@ public class PlayTests
 		Assert.Contains("\"you best   ^41\"", screen);
 		Assert.DoesNotContain("HelpContainer", screen);
 		Assert.DoesNotContain("GameOverMenu", screen);
+	}
+
+	[Fact]
+	public void ANewRecordShowsItsPanelInPointsAndTheMenuWaitsForItsClose()
+	{
+		Play.Started(best: 0);
+		Assert.Contains("TextScoreValue (0.00, 0.00) \"1 pts\"", ScoreThenCrash());
+		Assert.DoesNotContain("ScoreContainer", Play.Do("tap ScoresButton", "wait 1"));
+		Assert.Contains("ScoreContainer", Play.Do("close ScoreAswer", "tap ScoresButton", "wait 1"));
+	}
+
+	[Fact]
+	public void TheBestAndThePendingPostAreKeptForTheNextRun()
+	{
+		Play.Started(best: 0);
+		ScoreThenCrash();
+		Play.Craft.PostSaveScorePending(true);
+
+		Play.NewProcess();
+		string screen = Play.Do("tap 512 288", "wait 10");
+		Assert.DoesNotContain("HelpContainer", screen);
+		Assert.Contains("\"you best   ^41\"", screen);
+		Assert.True(Play.Craft.GetSaveScorePending());
+	}
+
+	[Fact]
+	public void TheVelocimeterAndRoadsideBoardsFollowTheRisingSpeed()
+	{
+		Play.Started();
+		Play.Craft.dontCrash = true;
+		Assert.Contains("Velocimeter (0.00, 2.60) \"60 km/h\"", Play.Do("wait 60"));
+		string screen = Play.Do("wait 180");
+		Assert.Contains("Velocimeter (0.00, 2.60) \"61 km/h\"", screen);
+		Assert.Contains("Velocidade", screen);
+		Assert.Contains("\"61\"", screen);
+		Assert.True(Play.Craft.vehicleVelocity > 5);
+		Assert.True(Play.Craft.ObstaclesFrequency < 1);
+		Assert.DoesNotContain("Board(Clone)", Play.Do("wait 200"));
+	}
+
+	[Theory]
+	[InlineData(50f, 18f, 0.4f, 3)]
+	[InlineData(90f, 30f, 0.1f, 2)]
+	[InlineData(120f, 20f, 0.3f, 1)]
+	public void DifficultyRisesWithinItsCaps(float velocity, float speed, float gap, int halfWallRepeat)
+	{
+		Play.Started();
+		MoveHoverCraft craft = Play.Craft;
+		Play.Set(craft, "VelocityValue", velocity);
+		craft.vehicleVelocity = 30;
+		craft.ObstaclesFrequency = 0.1f;
+		Play.Do("wait 1");
+		Assert.Equal(speed, craft.vehicleVelocity);
+		Assert.Equal(gap, craft.ObstaclesFrequency, 3);
+		Assert.Equal(halfWallRepeat, craft.ObstacleMaxRepeat[1]);
+	}
+
+	[Fact]
+	public void SoundsPlayAndMuteLastsAcrossARestart()
+	{
+		Play.Started();
+		Assert.Contains("sounds: FlySound, SoundTrack", Play.Do("wait 1"));
+		Play.Spawn(WALL_FLOATING, true);
+		Assert.Contains(Enumerable.Range(0, 220).Select(i => Play.Do("wait 1")), s => s.Contains("PointSound"));
+
+		Assert.Contains("sounds: none", Play.Do("mute on", "wait 60"));
+		Play.Spawn(WALL_NORMAL, true);
+		Assert.Contains("sounds: none", Play.Do("wait 200"));
+		Assert.Contains("sounds: none", Play.Do("tap ReloadButton", "wait 5"));
+		Assert.True(Play.Craft.MuteSound);
+	}
+
+	[Fact]
+	public void EscapeOrQuitOpensTheQuitPanelOverTheGameOverMenu()
+	{
+		Play.Start();
+		Assert.Contains("QuitContainer", Play.Do("key Escape 1"));
+		Play.Do("close QuitContainer");
+
+		Play.Started();
+		Play.Spawn(WALL_NORMAL, true);
+		string quit = Play.Do("wait 200", "tap QuitButton");
+		Assert.Contains("QuitContainer", quit);
+		Assert.DoesNotContain("GameOverMenu", quit);
+		Assert.Contains("GameOverMenu", Play.Do("close QuitContainer"));
+		Assert.DoesNotContain("GameOverMenu", Play.Do("key Escape 1"));
+	}
+
+	[Theory]
+	[InlineData("pt-BR", "Toque para iniciar", "seu record   ^41")]
+	[InlineData("fr-FR", "Tap to start", "you best   ^41")]
+	public void LabelsFollowTheSystemLanguage(string culture, string tapText, string bestText)
+	{
+		CultureInfo before = CultureInfo.CurrentUICulture;
+		CultureInfo.CurrentUICulture = new CultureInfo(culture);
+		try
+		{
+			Play.Started();
+			string screen = Play.Do("wait 5");
+			Assert.Contains("\"" + tapText + "\"", screen);
+			Assert.Contains("\"" + bestText + "\"", screen);
+		}
+		finally
+		{
+			CultureInfo.CurrentUICulture = before;
+		}
+	}
+
+	[Fact]
+	public void TheBannerIsHiddenInPlayShownOnTheCrashAndRenewedOnRestart()
+	{
+		Play.Started();
+		GoogleMobileAdBanner first = GoogleMobileAd.banners.Single();
+		Assert.False(first.IsShown);
+		Play.Spawn(WALL_NORMAL, true);
+		Play.Do("wait 200");
+		Assert.True(first.IsShown);
+
+		Play.Do("tap ReloadButton", "wait 1");
+		Assert.False(GoogleMobileAd.banners.Single().IsShown);
+		Assert.DoesNotContain(first, GoogleMobileAd.banners);
 	}
 }
