@@ -139,7 +139,7 @@ public static class Host
 		}
 		GoogleMobileAdBanner banner = GoogleMobileAd.banners.LastOrDefault();
 		screen.Append("banner: " + (banner == null ? "none" : banner.IsShown ? "shown" : "hidden") + "\n");
-		string[] sounds = Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponentsInChildren<AudioSource>()).Where(a => a.isPlaying).Select(a => a.gameObject.name).Distinct().ToArray();
+		string[] sounds = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<AudioSource>()).Where(a => a != null && a.isPlaying).Select(a => a.gameObject.name).ToArray();
 		screen.Append("sounds: " + (sounds.Length == 0 ? "none" : string.Join(", ", sounds)) + "\n");
 		return screen.ToString();
 	}

@@ -82,8 +82,8 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 	}
 
-	public enum KeyCode { None, Space, Escape, UpArrow, DownArrow, RightArrow, LeftArrow }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Space, Escape, UpArrow, DownArrow, RightArrow, LeftArrow }
+	public enum TouchPhase { Began, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{

@@ -20,7 +20,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			var source = (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = Copy(source, null, map);
 			copy.name = source.name + "(Clone)";
@@ -198,7 +198,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material shared;
 		public Material material { get { return shared ?? (shared = new Material()); } }
-		public virtual Bounds bounds { get { return new Bounds(); } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -206,7 +205,7 @@ namespace UnityEngine
 		public Sprite sprite;
 		public int sortingOrder;
 		public Vector2 size = new Vector2(1, 1);
-		public override Bounds bounds { get { return new Bounds { size = size }; } }
+		public Bounds bounds { get { return new Bounds { size = size }; } }
 	}
 
 	public class Sprite : Object
