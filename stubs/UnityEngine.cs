@@ -33,7 +33,7 @@ namespace UnityEngine
 						if (f.GetValue(o) is Object r && map.TryGetValue(r, out Object mapped))
 							f.SetValue(o, mapped);
 			}
-			return map[original];
+			return copy;
 		}
 
 		static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> map)
@@ -58,18 +58,12 @@ namespace UnityEngine
 			return go;
 		}
 
+		// The scripts destroy whole objects only.
 		public static void DestroyImmediate(Object obj)
 		{
-			if (obj is GameObject go)
-			{
-				go.transform.SetParent(null, false);
-				Engine.Remove(go);
-			}
-			else if (obj is Component c)
-			{
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
-			}
+			var go = (GameObject)obj;
+			go.transform.SetParent(null, false);
+			Engine.Remove(go);
 		}
 	}
 
