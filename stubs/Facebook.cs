@@ -66,7 +66,7 @@ namespace Facebook
 			{
 				entries = ReadScores();
 			}
-			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is FormatException || e is IndexOutOfRangeException)
+			catch (Exception e) when (Unreadable(e))
 			{
 				fail(e.Message);
 				return;
@@ -88,12 +88,17 @@ namespace Facebook
 				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(ScoresPath)));
 				File.WriteAllLines(ScoresPath, entries.Select(e => e.Id + ";" + e.Name + ";" + e.Score));
 			}
-			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is FormatException || e is IndexOutOfRangeException)
+			catch (Exception e) when (Unreadable(e))
 			{
 				fail(e.Message);
 				return;
 			}
 			ok();
+		}
+
+		static bool Unreadable(Exception e)
+		{
+			return e is IOException || e is UnauthorizedAccessException || e is FormatException || e is IndexOutOfRangeException;
 		}
 
 		static List<LeaderboardEntry> ReadScores()
