@@ -28,7 +28,7 @@ public class LeaderboardTests
 	// The texts of an object and its children: a row's rank, name and score.
 	static string[] Texts(string name)
 	{
-		return Engine.Objects.First(o => o.name == name).GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+		return Play.Find<Transform>(name).gameObject.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
 	}
 
 	[Fact]
@@ -44,7 +44,7 @@ public class LeaderboardTests
 		Assert.Equal(new[] { "1", "Bruno", "12" }, Texts("Entry1"));
 		Assert.Equal(new[] { "2", "Me", "9" }, Texts("Entry2"));
 		Assert.Equal("Ana", Texts("Entry3")[1]);
-		Assert.NotNull(Engine.Objects.First(o => o.name == "Entry1").GetComponentInChildren<Image>().sprite);
+		Assert.NotNull(Play.Find<Transform>("Entry1").gameObject.GetComponentInChildren<Image>().sprite);
 
 		var printed = new StringWriter();
 		TextWriter console = Console.Out;

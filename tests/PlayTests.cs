@@ -13,7 +13,7 @@ public class PlayTests
 
 	static Vector3 Position(string name)
 	{
-		return Engine.Objects.First(o => o.name == name).transform.position;
+		return Play.Find<Transform>(name).position;
 	}
 
 	// A floating wall passes under the craft and scores; a wall of its lane then crashes it.
