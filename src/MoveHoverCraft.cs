@@ -622,6 +622,7 @@ public class MoveHoverCraft : MonoBehaviour
 					else
 					{
 						inJump = false;
+						InJumpDeath = false;
 						jumpTime = 0f;
 						GetComponent<Animator>().enabled = true;
 						VehicleShadow.GetComponent<Animator>().enabled = true;
@@ -680,7 +681,7 @@ public class MoveHoverCraft : MonoBehaviour
 							{
 								if(obstacleIndex == RAMP_NORMAL || obstacleIndex == RAMP_DEATH || obstacleIndex == RAMP_BIG)
 								{
-									obstacleIndex = ChooseRandomNumber(WALL_NORMAL,RAMP_BIG);
+									obstacleIndex = ChooseRandomNumber(WALL_NORMAL,WALL_FLOATING);
 								}
 								else if(obstacleIndex == WALL_HAFT)
 								{

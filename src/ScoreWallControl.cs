@@ -181,10 +181,11 @@ public class ScoreWallControl : MonoBehaviour {
 						// The local copy gives each picture callback its own entry to write to.
 						LeaderboardEntry lbEntry = lb;
 						
-						// Pictures arrive asynchronously and failures are ignored. Rows built
-						// before a picture arrives show no picture.
+						// Pictures arrive asynchronously and failures are ignored. Each picture
+						// that arrives builds the rows again, so it shows.
 						FacebookManager.Instance.RequestPicture(lb.Id, 64, 64, false, (Callback<Texture2D>)((Texture2D texture) => {
 							lbEntry.Picture = texture;
+							StartCoroutine("LoadEntries");
 						}),
 							(Callback<string>)((string reason) =>
 						                  {

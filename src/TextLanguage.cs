@@ -33,7 +33,11 @@ public class TextLanguage : MonoBehaviour {
 				GetComponent<tk2dTextMesh>().text = languageDictionary[languageActual];
 			}
 		}
-		else
+		else if(GetComponent<Text>())
+		{
+			GetComponent<Text>().text = languageDictionary[0];
+		}
+		else if(GetComponent<tk2dTextMesh>())
 		{
 			GetComponent<tk2dTextMesh>().text = languageDictionary[0];	
 		}

@@ -263,9 +263,15 @@ public class PlayTests
 		try
 		{
 			Play.Started();
+			GameObject uiLabel = new GameObject("UiLabel");
+			uiLabel.AddComponent<UnityEngine.UI.Text>();
+			TextLanguage language = uiLabel.AddComponent<TextLanguage>();
+			language.suportedLanguages.AddRange(new[] { "ENGLISH", "PORTUGUESE" });
+			language.languageDictionary.AddRange(new[] { "Tap to start", "Toque para iniciar" });
 			string screen = Play.Do("wait 5");
 			Assert.Contains("\"" + tapText + "\"", screen);
 			Assert.Contains("\"" + bestText + "\"", screen);
+			Assert.Equal(tapText, uiLabel.GetComponent<UnityEngine.UI.Text>().text);
 		}
 		finally
 		{

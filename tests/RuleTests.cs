@@ -94,11 +94,16 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void ADeathRampJumpForcesAFloatingWall()
+	public void ADeathRampJumpForcesAFloatingWallUntilTheCraftLands()
 	{
 		Play.Started();
 		GameObject next = Play.Next("InJumpDeath", true, "inJump", true, "jumpTime", 0.5f);
 		Assert.Equal("WallFloating(Clone)", next.name);
+		Object.DestroyImmediate(next);
+
+		Play.Do("wait 60", "key Space 1");
+		for (int i = 0; i < 20; i++)
+			Assert.NotEqual("WallFloating(Clone)", Play.Next("lastIndex", WALL_NORMAL, "repeatCount", 0, "countDoubles", 0, "inDouble", false).name);
 	}
 
 	[Fact]
