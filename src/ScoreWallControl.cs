@@ -18,7 +18,7 @@ public class ScoreWallControl : MonoBehaviour {
 	public GameObject WaitContainer;
 	public GameObject TextErrorObject;
 
-	bool ErrogFlag = false;
+	bool ErrorFlag = false;
 
 	private bool userLogged = false;
 	private bool currentLogon = false;
@@ -76,7 +76,7 @@ public class ScoreWallControl : MonoBehaviour {
 		// While a login is pending, currentLogon stops Update from starting another login on each
 		// frame. Only the failure path resets it.
 		currentLogon = true;
-		FacebookManager.Instance.Login ("public_profile,user_friends,publish_actions",(Callback)(()=>{
+		FacebookManager.Instance.Login ("public_profile,user_friends,publish_actions",()=>{
 			if (FacebookManager.Instance.LoggedIn)
 			{
 				userLogged = true;
@@ -84,7 +84,7 @@ public class ScoreWallControl : MonoBehaviour {
 				doLogin = false;
 				LogonError = false;
 			}
-		}), (Callback<string>)((string reason) =>
+		}, (string reason) =>
 		    {
 				currentLogon = false;
 				LogonError = true;
@@ -92,8 +92,8 @@ public class ScoreWallControl : MonoBehaviour {
 				WaitContainer.SetActive (false);
 				ErrorContainer.SetActive (true);
 				FacebookError = reason;
-				ErrogFlag = true;
-		    }));
+				ErrorFlag = true;
+		    });
 	}
 
 	public void InviteFriends()
@@ -114,21 +114,21 @@ public class ScoreWallControl : MonoBehaviour {
 			PostNewScore = false;
 
 			// After a successful post, fetch the leaderboard again so the new score shows.
-			FacebookManager.Instance.PostScore(actualScore, 	(Callback)(()=>{
+			FacebookManager.Instance.PostScore(actualScore, 	()=>{
 				doCallScores = true;	
-			}),
+			},
 
-				(Callback<string>)((string reason) =>
+				(string reason) =>
 				{
 					PostNewScore = false;
 
 					WaitContainer.SetActive (false);
 					ErrorContainer.SetActive (true);
 					FacebookError = reason;
-					ErrogFlag = true;
+					ErrorFlag = true;
 
 					FacebookManager.Instance.Logout();
-				})
+				}
 			);
 						
 		}
@@ -145,7 +145,7 @@ public class ScoreWallControl : MonoBehaviour {
 			CallScoreProgress = true;
 
 			FacebookManager.Instance.RequestScores(
-				(Callback<List<LeaderboardEntry>>)((List<LeaderboardEntry> leaderboard) => 
+				(List<LeaderboardEntry> leaderboard) => 
 				{
 					foreach(LeaderboardEntry lb in leaderboard)
 					{	
@@ -183,14 +183,14 @@ public class ScoreWallControl : MonoBehaviour {
 						
 						// Pictures arrive asynchronously and failures are ignored. Each picture
 						// that arrives builds the rows again, so it shows.
-						FacebookManager.Instance.RequestPicture(lb.Id, 64, 64, false, (Callback<Texture2D>)((Texture2D texture) => {
+						FacebookManager.Instance.RequestPicture(lb.Id, 64, 64, false, (Texture2D texture) => {
 							lbEntry.Picture = texture;
 							StartCoroutine("LoadEntries");
-						}),
-							(Callback<string>)((string reason) =>
+						},
+							(string reason) =>
 						                  {
 							
-						}));
+						});
 					}
 					
 					StartCoroutine("LoadEntries");
@@ -198,8 +198,8 @@ public class ScoreWallControl : MonoBehaviour {
 					CallScoreProgress = false;
 
 
-				}), 
-				(Callback<string>)((string reason) => 
+				}, 
+				(string reason) => 
 				{					
 					WaitContainer.SetActive (false);
 					ErrorContainer.SetActive (true);
@@ -208,10 +208,10 @@ public class ScoreWallControl : MonoBehaviour {
 					doCallScores = true;
 					CallScoreProgress = false;
 					FacebookError = reason;
-					ErrogFlag = true;
+					ErrorFlag = true;
 
 
-				})	
+				}	
 				);
 			
 				
@@ -304,7 +304,7 @@ public class ScoreWallControl : MonoBehaviour {
 			PostScore();
 		}
 
-		if (ErrogFlag) 
+		if (ErrorFlag) 
 		{
 			TextErrorObject.GetComponent<Text>().text = FacebookError;	
 		}
