@@ -206,19 +206,18 @@ public class MoveHoverCraft : MonoBehaviour
 				
 		// Each loaded sprite is discarded. The only effect kept is that the textures are loaded
 		// before play begins.
-		Sprite sprite = null;
-		sprite = Resources.Load<Sprite>("Texture/Rampa");
-		sprite = Resources.Load<Sprite>("Texture/RampaBlink");
-		sprite = Resources.Load<Sprite>("Texture/rampaDeath");
-		sprite = Resources.Load<Sprite>("Texture/rampaDeathBlink");
-		sprite = Resources.Load<Sprite>("Texture/rampaGreen");
-		sprite = Resources.Load<Sprite>("Texture/rampaGreenBlink");
-		sprite = Resources.Load<Sprite>("Texture/wallBlink");
-		sprite = Resources.Load<Sprite>("Texture/wallFinal");
-		sprite = Resources.Load<Sprite>("Texture/wallFloatingBlink");
-		sprite = Resources.Load<Sprite>("Texture/wallFloatingShadow");
-		sprite = Resources.Load<Sprite>("Texture/wallHaftBlink");
-		sprite = Resources.Load<Sprite>("Texture/wallHaftFinal");
+		Resources.Load<Sprite>("Texture/Rampa");
+		Resources.Load<Sprite>("Texture/RampaBlink");
+		Resources.Load<Sprite>("Texture/rampaDeath");
+		Resources.Load<Sprite>("Texture/rampaDeathBlink");
+		Resources.Load<Sprite>("Texture/rampaGreen");
+		Resources.Load<Sprite>("Texture/rampaGreenBlink");
+		Resources.Load<Sprite>("Texture/wallBlink");
+		Resources.Load<Sprite>("Texture/wallFinal");
+		Resources.Load<Sprite>("Texture/wallFloatingBlink");
+		Resources.Load<Sprite>("Texture/wallFloatingShadow");
+		Resources.Load<Sprite>("Texture/wallHaftBlink");
+		Resources.Load<Sprite>("Texture/wallHaftFinal");
 		
 		actualLanguage = Application.systemLanguage.ToString().ToUpper();
 		// Left bound is recomputed from the camera, replacing the default -6.5.
@@ -332,7 +331,7 @@ public class MoveHoverCraft : MonoBehaviour
 			if(callScorePanel)
 			{
 				FacebookContainer.SetActive(true);
-				FacebookContainer.GetComponent<ScoreWallControl>().actualScore = Mathf.FloorToInt((float)BestScoreValue);
+				FacebookContainer.GetComponent<ScoreWallControl>().actualScore = Mathf.FloorToInt(BestScoreValue);
 				ScoreContainer.SetActive(true);
 				callScorePanel = false;
 			}
@@ -870,7 +869,7 @@ public class MoveHoverCraft : MonoBehaviour
 						// speed and run length, clamped to [m, 2m - 1]. Example m 1.5: velocity 12
 						// with no run gives 1.5, and velocity 18 with run 3 gives 2.4, clamped to
 						// 2.
-						timeToNextObstacle = Time.time + ObstaclesFrequency * (ObstacleFrequencyMultiply[obstacleIndex] > 1 ? Mathf.Clamp((vehicleVelocity/12f) * ObstacleFrequencyMultiply[obstacleIndex] * ((repeatCount > 0 ? ((float)repeatCount/45f) : 0f) + 1f),ObstacleFrequencyMultiply[obstacleIndex],((ObstacleFrequencyMultiply[obstacleIndex] - 1f) * 2f + 1f)) : ObstacleFrequencyMultiply[obstacleIndex]);
+						timeToNextObstacle = Time.time + ObstaclesFrequency * (ObstacleFrequencyMultiply[obstacleIndex] > 1 ? Mathf.Clamp((vehicleVelocity/12f) * ObstacleFrequencyMultiply[obstacleIndex] * ((repeatCount > 0 ? (repeatCount/45f) : 0f) + 1f),ObstacleFrequencyMultiply[obstacleIndex],((ObstacleFrequencyMultiply[obstacleIndex] - 1f) * 2f + 1f)) : ObstacleFrequencyMultiply[obstacleIndex]);
 					}
 					
 					if(ObstacleDoubleOccur[obstacleIndex] && !inDouble && countDoubles == 0)
@@ -939,11 +938,11 @@ public class MoveHoverCraft : MonoBehaviour
 					ObstacleMaxRepeat[WALL_HAFT] = 2;
 				}
 			}
-			int x = Mathf.FloorToInt(VelocityValue);
+			int previousVelocity = Mathf.FloorToInt(VelocityValue);
 			// VelocityValue grows by vehicleVelocity/20 per second. It is shown plus 60 as km/h,
 			// and a roadside board spawns each time its integer part rises.
 			VelocityValue += TimeFactionElapsed() * (vehicleVelocity / 20f);
-			if(ShowBoardObject && (x < Mathf.FloorToInt(VelocityValue)))
+			if(ShowBoardObject && (previousVelocity < Mathf.FloorToInt(VelocityValue)))
 			{
 				GameObject newGameObject = (GameObject)Instantiate(boardObject,Vector3.zero,Quaternion.identity);
 				newGameObject.transform.parent = BoardsContainer.transform;
@@ -1322,18 +1321,14 @@ public class MoveHoverCraft : MonoBehaviour
 		{
 			// Reseeded from frame count and clock ticks on every call.
 			Random.seed = Time.frameCount + (int)System.DateTime.Now.Ticks;
-			int result;
 			// The int overload excludes the max, so +1 makes maxValue reachable.
-			result = Mathf.FloorToInt(Random.Range(minValue,maxValue+1)); 
-			return result;
+			return Mathf.FloorToInt(Random.Range(minValue,maxValue+1)); 
 		}
 		
 		private int ChooseRandomNumber(float minValue,float maxValue)
 		{
 			Random.seed = Time.frameCount + (int)System.DateTime.Now.Ticks;
-			int result;
-			result = Mathf.FloorToInt(Random.Range(minValue,maxValue+1)); 
-			return result;
+			return Mathf.FloorToInt(Random.Range(minValue,maxValue+1)); 
 		}
 		private float ChooseNumber(float[] probs) 
 		{
