@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of a run, each played from the example's scene with the commands a player types.
+/// What a run does, each part played from the example's scene with the commands a player types.
 /// </summary>
 public class PlayTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on: the spawner's draws, which obstacles hit the craft by lane and
+/// The rules that a run rests on: the spawner's draws, which obstacles hit the craft by lane and
 /// jump phase, and the big ramp's band.
 /// </summary>
 public class RuleTests
